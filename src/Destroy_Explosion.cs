@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyExplosion : MonoBehaviour {
+
+	void Destroy () {
+
+        Destroy(this.gameObject);
+    }
+}
