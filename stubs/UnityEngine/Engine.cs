@@ -106,17 +106,17 @@ namespace UnityEngine
         // overlapping send OnTriggerEnter or OnTriggerExit to the scripts of both objects
         static void Physics()
         {
-            foreach (Rigidbody body in FindObjectsOf<Rigidbody>().Where(b => b.gameObject.activeInHierarchy))
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 body.velocity += (body.force + new Vector3(0, body.useGravity ? -9.81f : 0, 0)) * Time.deltaTime;
                 body.force = new Vector3();
                 body.position += body.velocity * Time.deltaTime;
             }
-            var boxes = FindObjectsOf<BoxCollider>().Where(b => b.gameObject.activeInHierarchy).ToList();
+            var boxes = Object.FindObjectsOfType<BoxCollider>();
             var touching = new HashSet<(BoxCollider, BoxCollider)>();
-            for (int i = 0; i < boxes.Count; ++i)
+            for (int i = 0; i < boxes.Length; ++i)
             {
-                for (int j = i + 1; j < boxes.Count; ++j)
+                for (int j = i + 1; j < boxes.Length; ++j)
                 {
                     BoxCollider a = boxes[i], b = boxes[j];
                     Vector3 d = a.transform.position - b.transform.position, reach = (a.size + b.size) * 0.5f;
