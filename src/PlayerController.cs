@@ -84,7 +84,7 @@ public class PlayerController : MonoBehaviour
             {
                 if(shotSpawns[i] != null)
                 {
-                    GameObject gokuShot = Instantiate(shot, shotSpawns[i].position, shotSpawns[i].rotation) as GameObject;
+                    GameObject gokuShot = Instantiate(shot, shotSpawns[i].position, shotSpawns[i].rotation);
 
                     switch (i)
                     {
@@ -236,7 +236,7 @@ public class PlayerController : MonoBehaviour
     IEnumerator LevelUp()
     {
         GetComponentInChildren<SpriteRenderer>().sprite = upgradeSprite;
-        GameObject lightsUpObject = Instantiate(lightsUp, transform.position, transform.rotation) as GameObject;
+        GameObject lightsUpObject = Instantiate(lightsUp, transform.position, transform.rotation);
         lightsUpObject.transform.parent = transform;
         yield return new WaitForSeconds(1.5f);
         Destroy(lightsUpObject);
@@ -248,7 +248,7 @@ public class PlayerController : MonoBehaviour
     {   //Level 1: Base PNG
         //Level 2: 2 ki blasts
         //Level 3: 3 ki blasts
-        Transform firstChild = Instantiate(shotSpawns[0], shotSpawns[0].transform.position, shotSpawns[0].transform.rotation) as Transform;
+        Transform firstChild = Instantiate(shotSpawns[0], shotSpawns[0].transform.position, shotSpawns[0].transform.rotation);
         firstChild.parent = transform;
         shotSpawns[pLevel-1] = firstChild;
     }

@@ -7,7 +7,7 @@ public class PowerUpSound : MonoBehaviour {
     {
         if (other.tag == "Player")
         {
-            GameObject powerUpSoundObject = Instantiate(zPowerUpSound, transform.position, transform.rotation) as GameObject;
+            GameObject powerUpSoundObject = Instantiate(zPowerUpSound, transform.position, transform.rotation);
             Destroy(powerUpSoundObject, 1.0f);
         }
     }

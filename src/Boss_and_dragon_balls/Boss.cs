@@ -118,7 +118,7 @@ public class Boss : MonoBehaviour
             if (other.tag == "Goku Ki Blast")
             {
 
-                GameObject explosion = Instantiate(enemyExplosion, other.transform.position, other.transform.rotation) as GameObject;
+                GameObject explosion = Instantiate(enemyExplosion, other.transform.position, other.transform.rotation);
 
                 Destroy(other.gameObject);
                 Destroy(explosion, 0.5f);
@@ -132,7 +132,7 @@ public class Boss : MonoBehaviour
                 if (bossLife == 0)
                 {
 
-                    GameObject bigExplosion = Instantiate(bigFinalExplosion, transform.position, transform.rotation) as GameObject;
+                    GameObject bigExplosion = Instantiate(bigFinalExplosion, transform.position, transform.rotation);
 
                     gameController.GameOver();
 

@@ -42,7 +42,7 @@ public class BossBall : MonoBehaviour
         {
 
             gameObject.SetActive(false);
-            GameObject ball = Instantiate(explosion, other.transform.position, other.transform.rotation) as GameObject;
+            GameObject ball = Instantiate(explosion, other.transform.position, other.transform.rotation);
             Destroy(ball, 1.0f);
 
         }

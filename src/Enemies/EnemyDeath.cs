@@ -57,7 +57,7 @@ public class EnemyDeath : MonoBehaviour
 			}
 
 			if (GetComponentInParent<EnemyA> ().GetWaveEnemyAlive () == 0 && powerUpInstance == null) {
-				powerUpInstance = Instantiate (powerUp, transform.position, transform.rotation) as GameObject;
+				powerUpInstance = Instantiate (powerUp, transform.position, transform.rotation);
 				gameController.AddScore (scoreValue * 5);
 			}
 
@@ -70,7 +70,7 @@ public class EnemyDeath : MonoBehaviour
 			}
 
 			if (GetComponentInParent<EnemyB> ().GetWaveEnemyAlive () == 0 && powerUpInstance == null) {
-				powerUpInstance = Instantiate (powerUp, transform.position, transform.rotation) as GameObject;
+				powerUpInstance = Instantiate (powerUp, transform.position, transform.rotation);
 				gameController.AddScore (scoreValue * 5);
 			}
 		}
