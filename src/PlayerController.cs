@@ -248,9 +248,9 @@ public class PlayerController : MonoBehaviour
     {   //Level 1: Base PNG
         //Level 2: 2 ki blasts
         //Level 3: 3 ki blasts
-        Transform firstChild = Instantiate(shotSpawns[0], shotSpawns[0].transform.position, shotSpawns[0].transform.rotation);
-        firstChild.parent = transform;
-        shotSpawns[pLevel-1] = firstChild;
+        Transform newShotSpawn = Instantiate(shotSpawns[0], shotSpawns[0].transform.position, shotSpawns[0].transform.rotation);
+        newShotSpawn.parent = transform;
+        shotSpawns[pLevel-1] = newShotSpawn;
     }
 
     public void LevelDown()

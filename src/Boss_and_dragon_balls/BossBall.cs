@@ -42,8 +42,8 @@ public class BossBall : MonoBehaviour
         {
 
             gameObject.SetActive(false);
-            GameObject ball = Instantiate(explosion, other.transform.position, other.transform.rotation);
-            Destroy(ball, 1.0f);
+            GameObject explosionObject = Instantiate(explosion, other.transform.position, other.transform.rotation);
+            Destroy(explosionObject, 1.0f);
 
         }
     }
