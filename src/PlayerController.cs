@@ -92,29 +92,29 @@ public class PlayerController : MonoBehaviour
                             if (playerLevel == 2)
                             {
                                 gokuShot.transform.LookAt(mousePos + new Vector3(-0.5f, 0, 0));
-                                continue;
+                                break;
                             }
                             else
                             {
                                 gokuShot.transform.LookAt(mousePos);
-                                continue;
+                                break;
                             }
                         case 1:
                             if (playerLevel == 2)
                             {
                                 gokuShot.transform.LookAt(mousePos + new Vector3(0.5f, 0, 0));
-                                continue;
+                                break;
                             }
                             else
                             {
                                 gokuShot.transform.LookAt(mousePos + new Vector3(-2, 0, 0));
-                                continue;
+                                break;
                             }
                         case 2:
                             gokuShot.transform.LookAt(mousePos + new Vector3(2, 0, 0));
-                            continue;
+                            break;
                         default:
-                            continue;
+                            break;
                     }
                 }
             }
@@ -278,8 +278,6 @@ public class PlayerController : MonoBehaviour
             playerLevel--;
             gokuLife.transform.GetChild(0).gameObject.SetActive(false);
         }
-
-        return;
     }
 
     IEnumerator playerHitFlash()
@@ -292,7 +290,6 @@ public class PlayerController : MonoBehaviour
             GameObject.FindGameObjectWithTag("Goku Sprite").GetComponent<SpriteRenderer>().enabled = false;
             yield return new WaitForSeconds(0.1f);
             ++i;
-            continue;
         }
         GameObject.FindGameObjectWithTag("Goku Sprite").GetComponent<SpriteRenderer>().enabled = true;
     }
